@@ -53,7 +53,7 @@ public static class TranscriptPresenter
     {
         { IsError: false }                                          => ToolStatusKind.Done,
         { IsError: true }                                           => ToolStatusKind.Error,
-        { Termination: not ToolTermination.Pending }                 => ToolStatusKind.Stopped,
+        { Termination: not ToolTermination.None }                    => ToolStatusKind.Stopped,
         { Stopping: true }                                          => ToolStatusKind.Stopping,
         _                                                            => ToolStatusKind.Running,
     };
@@ -95,7 +95,7 @@ public static class TranscriptPresenter
         {
             { IsError: false }                 => PermissionOutcome.Allowed,
             { IsError: true }                  => PermissionOutcome.Denied,
-            { Termination: not ToolTermination.Pending } => PermissionOutcome.Stopped,
+            { Termination: not ToolTermination.None }    => PermissionOutcome.Stopped,
             _                                   => PermissionOutcome.Pending,
         };
         // Screenshot requests carry no prompt text of their own, so the catalog prompt for the
@@ -207,11 +207,11 @@ public static class TranscriptPresenter
         int total = plan.Steps.Count;
         int completed = plan.CompletedStepCount;
         // A finished plan counts as completed only when it has steps and all are done; a finished
-        // plan with no steps, or with steps left, is closed instead. For example, 3 of 4 steps
-        // done gives Closed.
+        // plan with no steps, or with steps left, is stopped instead. For example, 3 of 4 steps
+        // done gives Stopped.
         PlanLifecycle lifecycle = plan.IsFinished ? total > 0 && completed == total
-                                      ? PlanLifecycle.Completed : PlanLifecycle.Closed
-                                : plan.IsWaiting ? PlanLifecycle.Waiting : PlanLifecycle.Building;
+                                      ? PlanLifecycle.Completed : PlanLifecycle.Stopped
+                                : plan.IsWaiting ? PlanLifecycle.Waiting : PlanLifecycle.Working;
         return new PlanCardDescriptor(lifecycle, UserMessages.Current.PlanHeader(lifecycle, completed, total),
                                       plan.IsFinished, lifecycle == PlanLifecycle.Completed);
     }
@@ -253,8 +253,9 @@ public static class TranscriptPresenter
     private static ProgressDescriptor DescribeStopping(InteractionPresentation presentation)
     {
         UserMessages users = UserMessages.Current;
-        // While stopping, the stop action stays pinned only if the user asked for the stop.
-        var pinned = presentation.UserStopRequested ? PinnedAction.Stop : PinnedAction.None;
+        // While stopping, keep-working is pinned only if the user asked for the stop; otherwise
+        // Stop stays pinned.
+        var pinned = presentation.UserStopRequested ? PinnedAction.KeepWorking : PinnedAction.Stop;
         // The blocked note appears only when work cannot continue.
         string? blocked = presentation.CanKeepWorking ? null : users.ActionBlockedByError;
         // The pending tool count feeds the waiting text, for example 2 calls still finishing.

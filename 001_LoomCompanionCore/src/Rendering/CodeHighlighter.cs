@@ -119,7 +119,7 @@ public static class CodeHighlighter {
             if (current == '"' || current == '\'' || IsStringPrefix(code, index, out _)) {
                 int start = index;
                 index = ConsumeString(code, index);
-                Emit(CodeTokenKind.String, code[start..index]);
+                Emit(CodeTokenKind.StringLiteral, code[start..index]);
                 continue;
             }
 
