@@ -8,10 +8,13 @@ public static class FrontendEvents
 {
     /// <summary>
     /// Enums are written as camelCase strings, while integers are still accepted when reading.
+    /// Property names are camelCase too, so the anonymous objects below match the generated
+    /// models on the wire.
     /// </summary>
     private static readonly JsonSerializerOptions SerializerOptions = new()
     {
         WriteIndented = false,
+        PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
         Converters = { new JsonStringEnumConverter(JsonNamingPolicy.CamelCase, allowIntegerValues: true) }
     };
 

@@ -23,7 +23,7 @@ public static class MarkdownProjection
     /// </summary>
     private static readonly MarkdownPipeline Pipeline = new MarkdownPipelineBuilder()
         .UsePipeTables()
-        .UseEmphasisExtras(EmphasisExtraOptions.Default)
+        .UseEmphasisExtras(EmphasisExtraOptions.Strikethrough)
         .UseTaskLists()
         .UseAutoLinks()
         .Build();
@@ -181,6 +181,8 @@ public static class MarkdownProjection
         AutolinkInline autolink =>
             new MarkdownLink(autolink.Url, [new MarkdownText(autolink.Url)]),
         LineBreakInline => new MarkdownLineBreak(),
+        HtmlEntityInline entity => new MarkdownText(entity.Transcoded.ToString()),
+        HtmlInline html => new MarkdownText(html.Tag),
         ContainerInline container => ConvertInlines(container) switch
         {
             [var single] => single,
