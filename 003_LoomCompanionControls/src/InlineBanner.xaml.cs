@@ -71,7 +71,7 @@ public sealed class InlineBanner : UserControl
         return descriptor.Severity switch
         {
             BannerSeverity.Error => SeverityBar(descriptor, InfoBarSeverity.Error, "Something went wrong"),
-            BannerSeverity.Warning => SeverityBar(descriptor, InfoBarSeverity.Informational, null),
+            BannerSeverity.Informational => SeverityBar(descriptor, InfoBarSeverity.Informational, null),
             _ => NeutralRow(descriptor.Message)
         };
     }

@@ -35,7 +35,7 @@ public sealed partial class WorkingLog : UserControl
             _log.PropertyChanged += OnLogChanged;
             // The automation id is set only when a state is attached, from the phase at that
             // moment; later phase changes leave it as it is.
-            AutomationProperties.SetAutomationId(Root, _log.Phase == WorkingLogPhase.Planning ? "PlanningLog" : "SummarizingLog");
+            AutomationProperties.SetAutomationId(Root, _log.Phase == WorkingLogPhase.Plan ? "PlanningLog" : "SummarizingLog");
         }
 
         Refresh();
