@@ -223,7 +223,7 @@ public static class MarkdownRenderer
                 var cell = new Border
                 {
                     Style = (Style)Application.Current.Resources[row.IsHeader ? "MarkdownTableHeaderCellStyle" : "MarkdownTableCellStyle"],
-                    BorderThickness = new Thickness(0, r == 0 ? 0 : 1, c == 0 ? 0 : 1, 0),
+                    BorderThickness = new Thickness(c == 0 ? 0 : 1, r == 0 ? 0 : 1, 0, 0),
                     Padding = new Thickness(10, 6, 10, 6),
                     Child = text,
                 };
