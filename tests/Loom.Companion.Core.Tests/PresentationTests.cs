@@ -1,5 +1,6 @@
 using Loom.Companion.Core.Permissions;
 using Loom.Companion.Core.Presentation;
+using Loom.Companion.Core.Protocol;
 using Loom.Companion.Core.Transcript;
 
 namespace Loom.Companion.Core.Tests;
@@ -103,12 +104,10 @@ public sealed class PresentationTests
     [Fact]
     public void PermissionsPresentation_ShowsOnlyGroupsTheAddOnReports()
     {
-        var standing = new Dictionary<string, string?>
-        {
-            ["group.code"] = "grant.allow_always",
-            ["group.query"] = null,
-            ["group.screenshot"] = "grant.retired",
-        };
+        Assert.True(DownstreamEventReader.TryRead(
+            """{"type":"control/permissions","origin":"addon","standingGrants":{"group.code":"grant.allow_always","group.query":null,"group.screenshot":"grant.retired"}}""",
+            out var evt));
+        var standing = EventFields.StandingGrants(evt!.Raw);
 
         var chips = PermissionsPresentation.Chips(PermissionsCatalog.Current, PermissionsMessages.Current, standing);
         Assert.Equal(["group.code", "group.query"], chips.Select(chip => chip.GroupId));
