@@ -87,4 +87,17 @@ public sealed class ConnectionTests : IAsyncLifetime
         Assert.Equal("group.code", grant.GetProperty("group").GetString());
         Assert.Equal(always.Id, grant.GetProperty("grant").GetString());
     }
+
+    [Fact]
+    public async Task JournalSnapshot_HandsOnEachEventsRawJson()
+    {
+        var received = new TaskCompletionSource<IReadOnlyList<string>>();
+        _manager.JournalSnapshotReceived += lines => received.TrySetResult(lines);
+        const string message = """{"type":"journal/user-message","origin":"addon","content":[{"type":"text","text":"hi"}]}""";
+        const string finish = """{"type":"journal/finish","origin":"gateway","reason":"completed"}""";
+
+        await _writer.WriteLineAsync($$"""{"type":"control/journal-snapshot","origin":"addon","events":[{{message}},{{finish}}]}""");
+
+        Assert.Equal([message, finish], await received.Task.WaitAsync(Timeout));
+    }
 }

@@ -56,7 +56,7 @@ public sealed class ProtocolTests
     }
 
     [Fact]
-    public void Reader_KeepsEverySnapshotEventWhenTheListIsNull()
+    public void Reader_BindsASnapshotWithANullListAsEmpty()
     {
         Assert.True(DownstreamEventReader.TryRead("""{"type":"control/journal-snapshot","origin":"addon","events":null}""", out var evt));
         Assert.Empty(Assert.IsType<ControlJournalSnapshotEvent>(evt!.Payload).Events);
