@@ -180,8 +180,12 @@ namespace Loom.Companion.App
                     break;
             }
 
-            // The progress line names the transcript's phase, which journal events move.
-            RenderInteraction();
+            // The progress line names the transcript's phase, which journal events move; control
+            // events that change the interaction render through its Changed event.
+            if (evt.Type.StartsWith("journal/", StringComparison.Ordinal))
+            {
+                RenderInteraction();
+            }
         }
 
         private void RenderInteraction()
