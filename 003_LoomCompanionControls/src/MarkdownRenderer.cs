@@ -60,31 +60,43 @@ public static class MarkdownRenderer
         return block;
     }
 
-    private static void AddInlines(InlineCollection target, IReadOnlyList<MarkdownInline> inlines, ElementTheme theme)
+    /// <summary>
+    /// A Hyperlink holds only Run and Span, so inside a link (<paramref name="inLink"/>) the code
+    /// pill and the line break are rendered as text runs instead.
+    /// </summary>
+    private static void AddInlines(InlineCollection target, IReadOnlyList<MarkdownInline> inlines, ElementTheme theme,
+        bool inLink = false)
     {
-        foreach (var inline in inlines) target.Add(RenderInline(inline, theme));
+        foreach (var inline in inlines) target.Add(RenderInline(inline, theme, inLink));
     }
 
-    private static Microsoft.UI.Xaml.Documents.Inline RenderInline(MarkdownInline inline, ElementTheme theme) => inline switch
+    private static Microsoft.UI.Xaml.Documents.Inline RenderInline(MarkdownInline inline, ElementTheme theme,
+        bool inLink) => inline switch
     {
         MarkdownText t => new Microsoft.UI.Xaml.Documents.Run { Text = t.Text },
-        MarkdownEmphasis { Strong: true } b => WrapSpan(new Bold(), b.Inlines, theme),
-        MarkdownEmphasis e => WrapSpan(new Italic(), e.Inlines, theme),
+        MarkdownEmphasis { Strong: true } b => WrapSpan(new Bold(), b.Inlines, theme, inLink),
+        MarkdownEmphasis e => WrapSpan(new Italic(), e.Inlines, theme, inLink),
         MarkdownStrikethrough s => WrapSpan(new Span { TextDecorations = TextDecorations.Strikethrough },
-            s.Inlines, theme),
+            s.Inlines, theme, inLink),
+        MarkdownCodeSpan code when inLink => new Microsoft.UI.Xaml.Documents.Run
+        {
+            Text = code.Text,
+            FontFamily = (FontFamily)Application.Current.Resources["CodeFontFamily"],
+        },
         MarkdownCodeSpan code => InlineCodePill(code.Text, theme),
         MarkdownLink link => RenderLink(link, theme),
         MarkdownImage img => new Microsoft.UI.Xaml.Documents.Run
         {
             Text = string.IsNullOrEmpty(img.Alt) ? "🖼" : $"🖼 {img.Alt}",
         },
+        MarkdownLineBreak when inLink => new Microsoft.UI.Xaml.Documents.Run { Text = "\n" },
         MarkdownLineBreak => new Microsoft.UI.Xaml.Documents.LineBreak(),
         _ => new Microsoft.UI.Xaml.Documents.Run { Text = "" },
     };
 
-    private static Span WrapSpan(Span span, IReadOnlyList<MarkdownInline> inlines, ElementTheme theme)
+    private static Span WrapSpan(Span span, IReadOnlyList<MarkdownInline> inlines, ElementTheme theme, bool inLink)
     {
-        AddInlines(span.Inlines, inlines, theme);
+        AddInlines(span.Inlines, inlines, theme, inLink);
         return span;
     }
 
@@ -94,7 +106,7 @@ public static class MarkdownRenderer
         // Only absolute URIs are assigned. Relative or malformed URLs leave NavigateUri unset, so
         // the link text still shows but has no target.
         if (Uri.TryCreate(link.Url, UriKind.Absolute, out var uri)) hyperlink.NavigateUri = uri;
-        AddInlines(hyperlink.Inlines, link.Inlines, theme);
+        AddInlines(hyperlink.Inlines, link.Inlines, theme, inLink: true);
         return hyperlink;
     }
 

@@ -23,6 +23,14 @@ public sealed class RenderingTests
     }
 
     [Fact]
+    public void Markdown_KeepsCodeSpansInsideALinksText()
+    {
+        var link = Assert.IsType<MarkdownLink>(Assert.Single(Inlines("[`bpy.ops.mesh`](https://example.com/ops)")));
+        Assert.Equal("https://example.com/ops", link.Url);
+        Assert.Equal(new MarkdownCodeSpan("bpy.ops.mesh"), Assert.Single(link.Inlines));
+    }
+
+    [Fact]
     public void Markdown_KeepsFenceLanguagesAndTaskStates()
     {
         var blocks = MarkdownProjection.Parse("```py\nx = 1\n```\n\n- [x] done\n- plain\n");
