@@ -38,6 +38,30 @@ public sealed class PresentationTests
     }
 
     [Fact]
+    public void PlanStep_ShowsProgressOnlyWhileRunningUnblockedAndTogglesOnlyOnceDone()
+    {
+        var step = Plan("in_progress").Steps[0];
+        var changed = new List<string?>();
+        step.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+        Assert.True(step.ShowInProgress);
+        step.Blocked = true;
+        Assert.False(step.ShowInProgress);
+        Assert.Contains(nameof(PlanStepState.ShowInProgress), changed);
+
+        step.ToggleDetails();
+        Assert.Equal("Expanded step details", step.DetailsAutomationName);
+        step.Status = "completed";
+        Assert.Contains(nameof(PlanStepState.CanToggleDetails), changed);
+        Assert.Equal("Collapsed step details", step.DetailsAutomationName);
+        step.ToggleDetails();
+        Assert.True(step.ShowDetails);
+
+        // The title's style: primary while running, tertiary once not reached.
+        Assert.True(TranscriptPresenter.IsExpanded("in_progress"));
+        Assert.Equal(StepGlyph.Dash, TranscriptPresenter.GlyphFor(PlanStepState.NotReachedStatus));
+    }
+
+    [Fact]
     public void ToolGroup_RollsUpStoppingFirstAndErrorOnlyWhenAllFailed()
     {
         var group = new ToolActivityGroup { Name = "execute_code" };
