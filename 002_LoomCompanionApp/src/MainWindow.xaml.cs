@@ -33,6 +33,7 @@ namespace Loom.Companion.App
         private readonly InteractionPresentation _interaction = new();
         private readonly WorkDispatcher _dispatcher;
         private readonly DispatcherQueueTimer _elapsedTimer;
+        private readonly DispatcherQueue _uiQueue;
         private AuthPresentation _auth = new("signed_out", null!, null!);
         private DeviceCodePresentation? _deviceCode;
         private bool _boundsWritten;
@@ -40,8 +41,11 @@ namespace Loom.Companion.App
         public MainWindow(string companionVersion, string companionGitSha)
         {
             InitializeComponent();
+            // Taken once: a closed window no longer gives its queue, and what is raised after the
+            // window closed then goes nowhere.
+            _uiQueue = DispatcherQueue;
             _connection = new ConnectionManager(pipeName => new NamedPipeTransport(pipeName), companionVersion, companionGitSha);
-            _dispatcher = new WorkDispatcher(_interaction, action => DispatcherQueue.TryEnqueue(() => action()));
+            _dispatcher = new WorkDispatcher(_interaction, action => _uiQueue.TryEnqueue(() => action()));
             _chat = new ChatViewModel(_transcript, AnswerPermissionAsync, SendMessageAsync, _transcript.DismissVerdict);
 
             Chat.SetTranscript(_chat.Items);
@@ -87,7 +91,9 @@ namespace Loom.Companion.App
             _elapsedTimer.Start();
 
             RestoreBounds();
-            AppWindow.Closing += (_, _) => WriteBounds();
+            // Closed is raised for every close (the title bar, Alt+F4, Close()), while the window can
+            // still be read.
+            Closed += (_, _) => WriteBounds();
         }
 
         /// <summary>Connects to the add-on's pipe, or swaps to it from another.</summary>
@@ -109,11 +115,10 @@ namespace Loom.Companion.App
 
         public void Dispose()
         {
-            WriteBounds();
             _connection.DisposeAsync().AsTask().GetAwaiter().GetResult();
         }
 
-        private void OnUiThread(Action action) => DispatcherQueue.TryEnqueue(() => action());
+        private void OnUiThread(Action action) => _uiQueue.TryEnqueue(() => action());
 
         private void OnStateChanged(ConnectionState state)
         {
