@@ -1,6 +1,6 @@
-// Stand-in for CommunityToolkit's SettingsCard (CommunityToolkit.WinUI.Controls.SettingsControls is
-// not served here). It has only what SettingsPage uses: a header and a description on the left,
-// the setting's control on the right.
+// Stand-in for CommunityToolkit's SettingsCard (CommunityToolkit.WinUI.Controls.SettingsControls).
+// It has only what SettingsPage uses: a header and a description on the left, the setting's
+// control on the right.
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 

@@ -1,4 +1,4 @@
-// Stand-in for the WinUIEx package (not served here), with only the members App.cs calls: the
+// Stand-in for the WinUIEx package, with only the members App.cs calls: the
 // window-state map App persists, and bringing another process's window to the front.
 using System.Runtime.InteropServices;
 
