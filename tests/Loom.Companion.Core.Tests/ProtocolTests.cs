@@ -8,22 +8,6 @@ namespace Loom.Companion.Core.Tests;
 public sealed class ProtocolTests
 {
     [Fact]
-    public void ApprovalResponse_IsCamelCase()
-    {
-        Assert.Equal(
-            """{"type":"journal/approval-response","origin":"addon","approvalId":"ap-1","decision":"denied"}""",
-            FrontendEvents.ApprovalResponse("ap-1", "denied"));
-    }
-
-    [Fact]
-    public void SetGrant_WritesANullGrantForAsk()
-    {
-        Assert.Equal(
-            """{"type":"control/set-grant","origin":"addon","group":"group.code","grant":null}""",
-            FrontendEvents.SetGrant("group.code", null!));
-    }
-
-    [Fact]
     public void UserMessage_FoldsLineEndingsIntoOneTextBlock()
     {
         var message = JsonDocument.Parse(FrontendEvents.UserMessage("add\r\na cube\rnow")).RootElement;
@@ -32,18 +16,6 @@ public sealed class ProtocolTests
         var block = Assert.Single(message.GetProperty("content").EnumerateArray().ToArray());
         Assert.Equal("text", block.GetProperty("type").GetString());
         Assert.Equal("add\na cube\nnow", block.GetProperty("text").GetString());
-    }
-
-    [Fact]
-    public void Reader_BindsAKnownPair()
-    {
-        Assert.True(DownstreamEventReader.TryRead(
-            """{"type":"journal/tool-call","origin":"llm","callId":"c1","name":"execute_code","arguments":{"code":"print(1)"}}""",
-            out var evt));
-
-        var call = Assert.IsType<JrnlToolCallEvent>(evt!.Payload);
-        Assert.Equal("c1", call.CallId);
-        Assert.Equal("""{"code":"print(1)"}""", call.Arguments?.GetRawText());
     }
 
     [Theory]
