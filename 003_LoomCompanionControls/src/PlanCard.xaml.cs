@@ -43,7 +43,7 @@ public sealed partial class PlanCard : UserControl
 
     private void OnCompletedStepToggleClicked(object sender, RoutedEventArgs e)
     {
-        // Both step templates route here; the step is found through the button's DataContext, not
+        // Every step row routes here; the step is found through the button's DataContext, not
         // through sender identity.
         if (sender is Button { DataContext: PlanStepState step })
         {
