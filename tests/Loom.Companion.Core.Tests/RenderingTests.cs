@@ -33,7 +33,7 @@ public sealed class RenderingTests
     [Fact]
     public void Markdown_KeepsFenceLanguagesAndTaskStates()
     {
-        var blocks = MarkdownProjection.Parse("```py\nx = 1\n```\n\n- [x] done\n- plain\n");
+        var blocks = MarkdownProjection.Parse("```py\nx = 1\n```\n\n- [x] done\n- plain\n  - [ ] nested\n");
 
         Assert.Equal(new MarkdownCodeBlock("py", "x = 1"), blocks[0]);
         Assert.Equal([true, null], Assert.IsType<MarkdownList>(blocks[1]).Items.Select(item => item.Checked));

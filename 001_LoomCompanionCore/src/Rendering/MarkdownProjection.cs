@@ -100,10 +100,10 @@ public static class MarkdownProjection
                 continue;
             }
 
-            // The checkbox sits inside the item's first paragraph, so it is found by searching
-            // descendants. Items without one get null, which keeps "not a task" apart from
-            // "unchecked".
-            var checkbox = item.Descendants().OfType<TaskList>().FirstOrDefault();
+            // The checkbox sits inside the item's first paragraph, so only that paragraph's inlines
+            // are searched; a nested list's checkboxes belong to its own items. Items without one
+            // get null, which keeps "not a task" apart from "unchecked".
+            var checkbox = item.OfType<ParagraphBlock>().FirstOrDefault()?.Inline?.OfType<TaskList>().FirstOrDefault();
             items.Add(new MarkdownListItem(ConvertBlocks(item), checkbox?.Checked));
         }
 
