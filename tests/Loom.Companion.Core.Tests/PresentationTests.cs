@@ -23,6 +23,8 @@ public sealed class PresentationTests
     public void PlanCard_IsCompletedOnlyWhenEveryStepIsDone()
     {
         var plan = Plan("completed", "in_progress");
+        var changed = new List<string?>();
+        plan.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
         Assert.Equal(PlanLifecycle.Working, TranscriptPresenter.Describe(plan).Lifecycle);
         plan.IsWaiting = true;
         Assert.Equal(PlanLifecycle.Waiting, TranscriptPresenter.Describe(plan).Lifecycle);
@@ -35,6 +37,7 @@ public sealed class PresentationTests
 
         plan.Steps[1].Status = "completed";
         Assert.True(TranscriptPresenter.Describe(plan).ShowCheckmark);
+        Assert.Contains(nameof(PlanCardState.ActiveStep), changed);
     }
 
     [Fact]

@@ -55,9 +55,10 @@ public sealed class PlanCardState : BindableObject
             step.PropertyChanged += OnStepChanged;
         }
 
-        // Only CompletedStepCount is raised here and in OnStepChanged, so bindings to ActiveStep
-        // are not told when steps or their statuses change.
+        // CompletedStepCount and ActiveStep are raised here and in OnStepChanged, so bindings to
+        // either are told when steps or their statuses change.
         RaisePropertyChanged(nameof(CompletedStepCount));
+        RaisePropertyChanged(nameof(ActiveStep));
     }
 
     private void OnStepChanged(object? sender, PropertyChangedEventArgs e)
@@ -65,6 +66,7 @@ public sealed class PlanCardState : BindableObject
         if (e.PropertyName == nameof(PlanStepState.Status))
         {
             RaisePropertyChanged(nameof(CompletedStepCount));
+            RaisePropertyChanged(nameof(ActiveStep));
         }
     }
 }
