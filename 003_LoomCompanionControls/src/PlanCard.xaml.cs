@@ -13,7 +13,9 @@ public sealed partial class PlanCard : UserControl
     public PlanCard()
     {
         InitializeComponent();
+        // Attaching on Loaded as well covers a card unloaded and loaded again with the same plan.
         DataContextChanged += (_, _) => Attach(DataContext as PlanCardState);
+        Loaded += (_, _) => Attach(DataContext as PlanCardState);
         Unloaded += (_, _) => Detach();
     }
 
@@ -31,9 +33,10 @@ public sealed partial class PlanCard : UserControl
 
     private void Detach()
     {
-        // _plan is kept after unloading, so if the same DataContext comes back, Attach returns
-        // early and stays unsubscribed.
+        // _plan is cleared after unloading, so if the same DataContext comes back, Attach
+        // subscribes again.
         if (_plan is not null) _plan.PropertyChanged -= OnPlanChanged;
+        _plan = null;
     }
 
     private void OnPlanChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e) => Refresh();

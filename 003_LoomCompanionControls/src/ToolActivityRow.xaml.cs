@@ -31,9 +31,10 @@ public sealed partial class ToolActivityRow : UserControl
     public ToolActivityRow()
     {
         InitializeComponent();
-        // Unlike the group row there is no Loaded hook, so a row unloaded and reloaded with the
-        // same call stays detached until its context changes.
+        // As in the group row, attaching on Loaded as well covers a row unloaded and reloaded
+        // with the same call.
         DataContextChanged += (_, _) => Attach(DataContext as ToolActivity);
+        Loaded += (_, _) => Attach(DataContext as ToolActivity);
         Unloaded += (_, _) => Detach();
     }
 
@@ -60,6 +61,8 @@ public sealed partial class ToolActivityRow : UserControl
         {
             _tool.PropertyChanged -= OnToolChanged;
         }
+
+        _tool = null;
     }
 
     private void OnToolChanged(object? sender, PropertyChangedEventArgs e)

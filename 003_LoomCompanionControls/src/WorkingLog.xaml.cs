@@ -14,7 +14,9 @@ public sealed partial class WorkingLog : UserControl
     public WorkingLog()
     {
         InitializeComponent();
+        // Attaching on Loaded as well covers a log unloaded and loaded again with the same state.
         DataContextChanged += (_, _) => Attach(DataContext as WorkingLogState);
+        Loaded += (_, _) => Attach(DataContext as WorkingLogState);
         Unloaded += (_, _) => Detach();
     }
 
@@ -47,6 +49,8 @@ public sealed partial class WorkingLog : UserControl
         {
             _log.PropertyChanged -= OnLogChanged;
         }
+
+        _log = null;
     }
 
     private void OnLogChanged(object? sender, PropertyChangedEventArgs e) => Refresh();
