@@ -19,7 +19,7 @@ public sealed partial class EmbeddedImage : UserControl
 {
     /// <summary>
     /// Any change to the data, including the first assignment, starts a new decode. Each decode
-    /// replaces the image source again.
+    /// of the current data replaces the image source again.
     /// </summary>
     public static readonly DependencyProperty Base64DataProperty = DependencyProperty.Register(
         nameof(Base64Data), typeof(string), typeof(EmbeddedImage),
@@ -33,7 +33,7 @@ public sealed partial class EmbeddedImage : UserControl
     {
         InitializeComponent();
         // The control decodes again on Loaded, so a control reloaded into the tree gets its image
-        // back. The call is not awaited, and overlapping decodes finish in any order.
+        // back. The call is not awaited; a decode whose data has since changed is dropped.
         Loaded += (_, _) => LoadAsync();
     }
 
@@ -57,7 +57,10 @@ public sealed partial class EmbeddedImage : UserControl
 
     async Task LoadAsync()
     {
-        var bitmap = await Base64Bitmap.DecodeAsync(Base64Data);
+        var data = Base64Data;
+        var bitmap = await Base64Bitmap.DecodeAsync(data);
+        // The data may have changed while this decode ran; the newer decode sets the image.
+        if (data != Base64Data) return;
         ImageHost.Source = bitmap;
         // The caption's visibility is checked only after a decode. A caption set later keeps the
         // visibility it had before.
