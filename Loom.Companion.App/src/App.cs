@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Runtime.InteropServices.WindowsRuntime;
+using Loom.Companion.Core.Generated;
 using Loom.Companion.Core.Persistence;
 using Loom.Companion.Core.SingleInstance;
 using Microsoft.UI.Xaml;
@@ -32,7 +33,7 @@ namespace Loom.Companion.App
     {
         public static string CompanionVersion { get; } = ResolveCompanionVersion();
 
-        public static string CompanionGitSha { get; } = "a04199e";
+        public static string CompanionGitSha { get; } = BuildInfo.GitSha;
         private const string InstanceKey = "loom-companion";
         private const string InstallerMutexName = @"LoomCompanionSingleton";
 
