@@ -75,9 +75,9 @@ public sealed class WindowStateStore
             {
                 // Numbers, booleans, arrays and objects are dropped here; only string values
                 // survive the load.
-                if (value.ValueKind == JsonValueKind.String && value.GetString() is { } text2)
+                if (value.ValueKind == JsonValueKind.String && value.GetString() is { } stringValue)
                 {
-                    state[key] = text2;
+                    state[key] = stringValue;
                 }
             }
         }

@@ -42,11 +42,11 @@ public static class TranscriptPresenter
             statuses.All(kind => kind is ToolStatusKind.Error)              ? ToolStatusKind.Error    : ToolStatusKind.Done;
 
         int uses = group.Calls.Count;
-        UserMessages users = UserMessages.Current;
+        UserMessages messages = UserMessages.Current;
         // A run of exactly one call is flagged, so the view can render it the way it renders a
         // lone call.
-        return new ToolActivityGroupDescriptor(users.ToolGroupHeader(group.Name, uses),
-                                               users.ToolStatus(rollup), ToneOf(rollup), uses == 1);
+        return new ToolActivityGroupDescriptor(messages.ToolGroupHeader(group.Name, uses),
+                                               messages.ToolStatus(rollup), ToneOf(rollup), uses == 1);
     }
 
     private static ToolStatusKind StatusOf(ToolActivity tool) => tool switch
@@ -252,15 +252,15 @@ public static class TranscriptPresenter
 
     private static ProgressDescriptor DescribeStopping(InteractionPresentation presentation)
     {
-        UserMessages users = UserMessages.Current;
+        UserMessages messages = UserMessages.Current;
         // While stopping, keep-working is pinned only if the user asked for the stop; otherwise
         // Stop stays pinned.
         var pinned = presentation.UserStopRequested ? PinnedAction.KeepWorking : PinnedAction.Stop;
         // The blocked note appears only when work cannot continue.
-        string? blocked = presentation.CanKeepWorking ? null : users.ActionBlockedByError;
+        string? blocked = presentation.CanKeepWorking ? null : messages.ActionBlockedByError;
         // The pending tool count feeds the waiting text, for example 2 calls still finishing.
-        return new ProgressDescriptor(users.Waiting(presentation.PendingToolCount), true, true, false,
-                                      null, users.WaitingHelp, pinned, blocked);
+        return new ProgressDescriptor(messages.Waiting(presentation.PendingToolCount), true, true, false,
+                                      null, messages.WaitingHelp, pinned, blocked);
     }
 
     private static string PhaseText(PhaseContext? phase) => phase?.Phase switch

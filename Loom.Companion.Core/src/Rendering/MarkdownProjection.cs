@@ -71,7 +71,7 @@ public static class MarkdownProjection
     /// </summary>
     private static MarkdownBlock? ConvertBlock(Block block) => block switch
     {
-        HeadingBlock handler => new MarkdownHeading(handler.Level, ConvertInlines(handler.Inline)),
+        HeadingBlock heading => new MarkdownHeading(heading.Level, ConvertInlines(heading.Inline)),
         ParagraphBlock paragraph => new MarkdownParagraph(ConvertInlines(paragraph.Inline)),
         Table table => ConvertTable(table),
         ListBlock list => ConvertList(list),
